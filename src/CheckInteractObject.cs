@@ -126,9 +126,8 @@ public class CheckInteractObject : MonoBehaviour
 
         if(CurrentEnemy != null)
         {
-            // This uses KeyOffset, not EnemyInfoOffset, so the enemy prompt height follows the
-            // usable-object setting.
-            Vector3 displayPosition = worldCamera.WorldToScreenPoint(CurrentEnemy.position + (CurrentEnemy.up * KeyOffset));
+            // The enemy prompt sits EnemyInfoOffset along the enemy's own up axis.
+            Vector3 displayPosition = worldCamera.WorldToScreenPoint(CurrentEnemy.position + (CurrentEnemy.up * EnemyInfoOffset));
 
             // A dead enemy that is still tagged and nearest hides the prompt instead of falling
             // through to the next living enemy.

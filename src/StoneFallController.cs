@@ -52,7 +52,7 @@ public class StoneFallController : MonoBehaviour
                 InstantOffset.z = Random.Range(-RadiusMax, RadiusMax); //вдаёт рандомное значение в пределах радиусов
                 // ClampMagnitude limits the offset to RadiusMin, so no stone appears farther than
                 // RadiusMin from this object.
-                instance.transform.position = transform.position + Vector3.ClampMagnitude(InstantOffset - transform.position, RadiusMin); //указываем в какой точке должен инстаниццировать камни, Vector3.ClampMagnitude - ограничиваем расстояние (мин)
+                instance.transform.position = transform.position + Vector3.ClampMagnitude(InstantOffset, RadiusMin); //указываем в какой точке должен инстаниццировать камни, Vector3.ClampMagnitude - ограничиваем расстояние (мин)
 
                 InstantQuantity += 1; //каждое инстанцирование наращиваем на 0 + 1
                 currentTime = InstantTimer; //текущее время становится равно времени инстанцирования

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class HealthElement : MonoBehaviour
+{
+    public int HealthPoints; //сколько хп лечит сердце
+}
