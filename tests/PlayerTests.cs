@@ -153,7 +153,7 @@ public class PlayerTests : SceneTest
     public void TheSwingsTriggerDamagesTheEnemyAheadOnceAndIsGone()
     {
         var move = Player();
-        var enemy = Enemy(new Vector3(0f, 0f, 1.5f));
+        var enemy = Scene.Enemy(new Vector3(0f, 0f, 1.5f), 1, 30);
         move.gameObject.SendMessage("CreateDammageDetector", 0);
         Run(0.1f);
         Assert.Equal(20, enemy.Health);
@@ -165,9 +165,9 @@ public class PlayerTests : SceneTest
     {
         var move = Player();
         var check = move.GetComponent<CheckInteractObject>();
-        var machine = Add<LockMachine>("LockMachine", new Vector3(0f, 0f, 2f), "UsebleObject");
+        var machine = Scene.LockMachine(new Vector3(0f, 0f, 2f), LockMachine.Tupe.horizontal);
         machine.RequiredLevel = 3;
-        Add<Tree>("Tree", new Vector3(0f, 0f, -2.2f), "UsebleObject");
+        Scene.Tree(new Vector3(0f, 0f, -2.2f));
         Run(0.02f);
         Assert.True(check.KeyInfo.gameObject.activeSelf);
         Near(Camera.main.WorldToScreenPoint(new Vector3(0f, 1.5f, 2f)), check.KeyInfo.position);
@@ -190,7 +190,7 @@ public class PlayerTests : SceneTest
     public void TheEnemyPromptShowsTheLevelOfTheNearestLivingEnemyAtItsOffset()
     {
         var check = Player().GetComponent<CheckInteractObject>();
-        var enemy = Enemy(new Vector3(0f, 0f, 4f), level: 2);
+        var enemy = Scene.Enemy(new Vector3(0f, 0f, 4f), 2, 30);
         Run(0.02f);
         Assert.True(check.EnemyRequiredInfo.activeSelf);
         Assert.Equal("2", check.EnemyRequiredLevel.text);
@@ -208,12 +208,7 @@ public class PlayerTests : SceneTest
 
     static LockMachine Machine(LockMachine.Tupe type)
     {
-        var machine = Add<LockMachine>("LockMachine", new Vector3(0f, 0f, 2f), "UsebleObject");
-        machine._tupe = type;
-        machine.RequiredLevel = 1;
-        machine.PositionPoint = new GameObject("PositionPoint").transform;
-        machine.PositionPoint.position = new Vector3(0f, 0f, 1.5f);
-        machine.PositionPoint.rotation = Quaternion.Euler(0f, 180f, 0f);
+        var machine = Scene.LockMachine(new Vector3(0f, 0f, 2f), type);
         Run(0.02f);
         return machine;
     }
@@ -227,7 +222,7 @@ public class PlayerTests : SceneTest
         Assert.True(machine.Status);
         Assert.True(move.GetComponent<Animator>().GetBool("UnlockHorizontal"));
         Run(0.1f);
-        Near(new Vector3(0f, 0f, 1.5f), move.transform.position);
+        Near(new Vector3(0f, 0f, 2.5f), move.transform.position);
         Near(180f, move.transform.rotation.eulerAngles.y);
         Assert.True(move.GetComponent<CharacterController>().enabled);
         Press(KeyCode.E);
@@ -248,25 +243,17 @@ public class PlayerTests : SceneTest
         Assert.False(move.GetComponent<Animator>().GetBool("UnlockHorizontal"));
     }
 
-    static T Touching<T>(string tag = "Untagged") where T : Component, new()
-    {
-        var item = Add<T>(typeof(T).Name, new Vector3(0f, 0f, 0.5f), tag);
-        item.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-        return item;
-    }
-
     [Fact]
     public void AHeartHealsUpToMaxHealthAndIsUsedUp()
     {
         var health = Player().GetComponent<CharacterHealth>();
         health.CurrentHealth = 90;
-        var heart = Touching<HealthElement>("Health");
-        heart.HealthPoints = 25;
+        var heart = Scene.Heart(new Vector3(0f, 0f, 0.5f));
         Run(0.04f);
         Assert.Equal(100, health.CurrentHealth);
         Assert.True(heart == null);
 
-        heart = Touching<HealthElement>("Health");
+        heart = Scene.Heart(new Vector3(0f, 0f, 0.5f));
         Run(0.04f);
         Assert.False(heart == null);
     }
@@ -276,8 +263,7 @@ public class PlayerTests : SceneTest
     {
         var health = Player().GetComponent<CharacterHealth>();
         health.CurrentHealth = 0;
-        var heart = Touching<HealthElement>("Health");
-        heart.HealthPoints = 25;
+        var heart = Scene.Heart(new Vector3(0f, 0f, 0.5f));
         Run(0.04f);
         Assert.Equal(0, health.CurrentHealth);
         Assert.True(heart == null);
@@ -288,13 +274,12 @@ public class PlayerTests : SceneTest
     {
         var move = Player();
         var health = move.GetComponent<CharacterHealth>();
-        var spikes = Touching<AttackTriggerEnemy>();
-        spikes.Dammage = 30;
+        var spikes = Scene.Spikes(new Vector3(0f, 0f, 0.5f));
         Run(0.1f);
         Assert.Equal(70, health.CurrentHealth);
         Assert.True(spikes == null);
 
-        Touching<AttackTriggerEnemy>().Dammage = 100;
+        Scene.Spikes(new Vector3(0f, 0f, 0.5f)).Dammage = 100;
         Run(0.04f);
         Assert.Equal(0, health.CurrentHealth);
         Assert.True(move.GetComponent<Animator>().GetBool("Death"));

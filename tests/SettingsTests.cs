@@ -1,56 +1,17 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.UI;
 using Xunit;
 
 public class SettingsTests : SceneTest
 {
-    // The menu as the editor has it, built before the player so that its instances exist when
-    // Movement starts.
-    static Settings Menu()
-    {
-        var menu = new GameObject("Menu");
-        var window = menu.AddComponent<SettingWindow>();
-        window.Windows = new[] { new GameObject("Window") };
-        window.Windows[0].SetActive(false);
-        var s = menu.AddComponent<Settings>();
-        s.Windows = new[] { new GameObject("Screen"), new GameObject("Sound"), new GameObject("Mouse") };
-        s.NameButtons = new[] { "Screen", "Sound", "Mouse" };
-        s.ButtonText = new[] { Add<Text>("Left"), Add<Text>("Right") };
-        s.ResolutionsDroper = Add<Dropdown>("Resolution");
-        s.QualityDroper = Add<Dropdown>("Quality");
-        s.QualityDroper.AddOptions(new List<string> { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" });
-        s.FullscreenToggle = Add<Toggle>("Fullscreen");
-        s.ResolutionsDroper.onValueChanged.AddListener(s.SetReslution);
-        s.QualityDroper.onValueChanged.AddListener(s.SetQuality);
-        s.FullscreenToggle.onValueChanged.AddListener(s.SetFullscreen);
-        s.MainMixer = new AudioMixer();
-        s.MainValue = Volume("MainVolume");
-        s.MusicValue = Volume("MusicVolume");
-        s.EffectValue = Volume("EffectVolume");
-        s.VoiceValue = Volume("VoiceVolume");
-        s.MainMouseForce = Add<Slider>("MouseSpeed");
-        s.FocusMouseForce = Add<Slider>("FocusSpeed");
-        return s;
-    }
-
-    static Slider Volume(string name)
-    {
-        var slider = Add<Slider>(name);
-        slider.minValue = 0.0001f;
-        slider.value = 1f;
-        return slider;
-    }
-
     static Slider[] Volumes(Settings s) => new[] { s.MainValue, s.MusicValue, s.EffectValue, s.VoiceValue };
     static readonly string[] Parameters = { "MainVol", "MusicVol", "EffectVol", "VoiceVol" };
 
     [Fact]
     public void EscapeOpensAndClosesTheMenuAndMovementFreezesWhileItIsOpen()
     {
-        var window = Menu().GetComponent<SettingWindow>();
+        var window = Scene.Menu().GetComponent<SettingWindow>();
         var move = Player();
         Press(KeyCode.Escape);
         Assert.Equal(0, window.currentWindow);
@@ -71,7 +32,7 @@ public class SettingsTests : SceneTest
     [Fact]
     public void PagesWrapAroundAndTheButtonsNameTheNextPages()
     {
-        var s = Menu();
+        var s = Scene.Menu();
         Run(0.02f);
         Assert.Equal(new[] { true, false, false }, s.Windows.Select(w => w.activeSelf));
         Assert.Equal(new[] { "Screen", "Sound" }, s.ButtonText.Select(t => t.text));
@@ -88,7 +49,7 @@ public class SettingsTests : SceneTest
     [Fact]
     public void TheDisplayOptionsListTheResolutionsAndSetResolutionQualityAndFullscreen()
     {
-        var s = Menu();
+        var s = Scene.Menu();
         Run(0.02f);
         Assert.Equal(new[] { "1280x720 60Hz", "1920x1080 60Hz", "1920x1080 144Hz" }, s.ResolutionsDroper.options);
         Assert.Equal(2, s.ResolutionsDroper.value);
@@ -106,7 +67,7 @@ public class SettingsTests : SceneTest
     [Fact]
     public void VolumeSlidersSetTheMixerInDecibelsAndTheMouseSpeedReachesTheCamera()
     {
-        var s = Menu();
+        var s = Scene.Menu();
         var move = Player();
         Assert.All(Volumes(s), v => Assert.Equal(1f, v.value));
         Assert.Equal(0f, s._mainValue);
@@ -128,7 +89,7 @@ public class SettingsTests : SceneTest
     [Fact]
     public void SavedSettingsAreRestoredByAFreshMenu()
     {
-        var s = Menu();
+        var s = Scene.Menu();
         Run(0.02f);
         s.ResolutionsDroper.value = 1;
         s.QualityDroper.value = 1;
@@ -142,7 +103,7 @@ public class SettingsTests : SceneTest
         Host.Clear();
         QualitySettings.SetQualityLevel(0);
         Screen.fullScreen = true;
-        s = Menu();
+        s = Scene.Menu();
         Run(0.02f);
         Assert.Equal(1, s.ResolutionsDroper.value);
         Assert.Equal(1, QualitySettings.GetQualityLevel());

@@ -8,7 +8,7 @@ public class WorldTests : SceneTest
     [Fact]
     public void AnEnemyTakesDamageOnlyFromASwordAtItsLevelAndDiesAtZero()
     {
-        var enemy = Enemy(Vector3.zero, level: 2, health: 25);
+        var enemy = Scene.Enemy(Vector3.zero, 2, 25);
         enemy.Dammage(10, 1, null);
         Assert.Equal(25, enemy.Health);
         enemy.Dammage(10, 2, null);
@@ -23,16 +23,12 @@ public class WorldTests : SceneTest
     [Fact]
     public void UseHidesTheTreeAndAfterTimerItIsBack()
     {
-        var tree = Add<Tree>("Tree", tag: "UsebleObject");
-        tree.TreeObject = new GameObject("TreeModel");
-        tree._collider = tree.gameObject.AddComponent<BoxCollider>();
-        tree.Effect = tree.gameObject.AddComponent<ParticleSystem>();
-        tree.Timer = 2f;
+        var tree = Scene.Tree(Vector3.zero);
         tree.gameObject.SendMessage("Use");
         Assert.False(tree.TreeObject.activeSelf);
         Assert.False(tree._collider.enabled);
         Assert.True(tree.Effect.isPlaying);
-        Run(1.9f);
+        Run(4.9f);
         Assert.False(tree.TreeObject.activeSelf);
         Run(0.2f);
         Assert.True(tree.TreeObject.activeSelf);
@@ -41,13 +37,8 @@ public class WorldTests : SceneTest
 
     static StoneFallController StoneFall()
     {
-        var stone = Add<StoneFall>("Stone", tag: "Stone");
-        stone.particles = new[] { stone.gameObject.AddComponent<ParticleSystem>() };
-        stone.audioSource = new[] { stone.gameObject.AddComponent<AudioSource>(), stone.gameObject.AddComponent<AudioSource>() };
-        var fall = Add<StoneFallController>("StoneFall", new Vector3(100f, 5f, -50f));
-        fall._prefab = stone.gameObject;
+        var fall = Scene.StoneFall(new Vector3(100f, 5f, -50f));
         fall.Quantity = 3;
-        fall.InstantTimer = 0.5f;
         Run(0.02f);
         Press(KeyCode.P);
         return fall;
@@ -94,7 +85,7 @@ public class WorldTests : SceneTest
     public void SmokeKeepsItsOffsetAlongTheTargetsOwnAxes()
     {
         var target = new GameObject("Target");
-        var smoke = Add<SmokePosition>("Smoke");
+        var smoke = Scene.Object<SmokePosition>("Smoke");
         smoke.Target = target;
         smoke.offset = new Vector3(1f, 2f, 3f);
         Run(0.02f);
@@ -109,22 +100,12 @@ public class WorldTests : SceneTest
     public void TheDialogTypesLetterByLetterSpaceShowsTheRestThenClosesIt()
     {
         var move = Player();
-        var box = new GameObject("DialogBox");
-        var image = box.AddComponent<Image>();
-        var letters = box.AddComponent<LitterEffect>();
-        letters.text = box.AddComponent<Text>();
-        letters.infoText = new GameObject("Continue");
-        letters.infoText.SetActive(false);
-        letters._audio = box.AddComponent<AudioSource>();
-        letters.characterMovement = move;
-        letters.Invisible = new Color(1f, 1f, 1f, 0f);
-        var dialog = box.AddComponent<DialogController>();
-        dialog.Speaker = Add<Image>("Speaker");
-        dialog.DefaultSprite = new Sprite();
+        var letters = Scene.DialogBox(move);
+        var dialog = letters.GetComponent<DialogController>();
         dialog.Speaker.sprite = new Sprite();
         Run(0.02f);
 
-        box.SendMessage("SetText", "Hello");
+        letters.gameObject.SendMessage("SetText", "Hello");
         Assert.Equal("H", letters.text.text);
         Assert.True(letters._audio.isPlaying);
         Assert.True(move.DialogWindowOpen);
@@ -137,7 +118,7 @@ public class WorldTests : SceneTest
 
         Press(KeyCode.Space);
         Assert.Equal("", letters.text.text);
-        Assert.Equal(letters.Invisible, image.color);
+        Assert.Equal(letters.Invisible, letters.GetComponent<Image>().color);
         Assert.False(move.DialogWindowOpen);
         Assert.Same(dialog.DefaultSprite, dialog.Speaker.sprite);
     }

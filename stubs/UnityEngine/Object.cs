@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: objects, components and the scene they live in.
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -64,8 +65,11 @@ namespace UnityEngine
             return null;
         }
 
+        public T[] GetComponents<T>() where T : Component => components.OfType<T>().ToArray();
+
         public static GameObject[] FindGameObjectsWithTag(string tag) => Host.objects.FindAll(o => o.activeSelf && o.tag == tag).ToArray();
-        public static GameObject Find(string name) => Host.objects.Find(o => o.activeSelf && o.name == name);
+        // Finds inactive objects too, so that the host can show them.
+        public static GameObject Find(string name) => Host.objects.Find(o => o.name == name);
 
         public void SendMessage(string methodName, object value = null)
         {
