@@ -44,5 +44,5 @@ namespace UnityEngine
 
     public struct RaycastHit { public Vector3 point; }
 
-    public struct LayerMask { public int value; }
+    public struct LayerMask { }
 }
