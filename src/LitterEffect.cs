@@ -6,7 +6,9 @@ using UnityEngine.UI;
 /// Typewriter dialog box. SetText reveals a string one character every letterAppearTime seconds.
 /// Space either shows the rest at once or, once all of it is shown, hides the box and ends the
 /// dialog.
+/// Runs after Movement, so the Space that closes the box does not also make the player jump.
 /// </summary>
+[DefaultExecutionOrder(100)]
 public class LitterEffect : MonoBehaviour
 {
     private DialogController dialogController; //скрипт диалога

@@ -400,8 +400,9 @@ public class Movement : MonoBehaviour
 
     IEnumerator MoveToPosition(Vector3 position, Vector3 Rotateon)
     {
-        // The loop runs only while both rotation and position differ from the target.
-        while(this.transform.rotation.eulerAngles != Rotateon && this.transform.position != position)
+        // The body runs at least once, then again only while both rotation and position differ
+        // from the target.
+        do
         {
             controller.enabled = false;
             this.transform.position = position;
@@ -409,6 +410,7 @@ public class Movement : MonoBehaviour
             Debug.Log("Корутина работает");
             yield return null;
         }
+        while(this.transform.rotation.eulerAngles != Rotateon && this.transform.position != position);
         controller.enabled = true;
     }
 
@@ -434,5 +436,8 @@ public class Movement : MonoBehaviour
         a.GetComponent<AttackTriggerPlayer>().Dammage = swordController.Dammage;
         a.GetComponent<AttackTriggerPlayer>().swordLevel = swordController.SwordLevel;
         a.GetComponent<AttackTriggerPlayer>().Player = gameObject;
+
+        // A swing that touches nothing leaves no trigger behind.
+        Destroy(a, 0.1f);
     }
 }

@@ -140,10 +140,11 @@ public class Settings : MonoBehaviour
         { ResolutionsDroper.value = currentResolutionIndex; }
 
         if (PlayerPrefs.HasKey("FullscreenPreference"))
-        { Screen.fullScreen = System.Convert.ToBoolean(PlayerPrefs.GetInt("FullscreenPreference")); } //сохраняет значение сразу
+        { Screen.fullScreen = System.Convert.ToBoolean(PlayerPrefs.GetInt("FullscreenPreference")); }
         else
         { Screen.fullScreen = true; }
-        FullscreenToggle.isOn = Screen.fullScreen;
+        // Screen.fullScreen changes only at the end of the frame, so the toggle takes the loaded value.
+        FullscreenToggle.isOn = System.Convert.ToBoolean(PlayerPrefs.GetInt("FullscreenPreference", 1));
 
         if (PlayerPrefs.HasKey("MainVol"))
         { _mainValue = PlayerPrefs.GetFloat("MainVol", Mathf.Log10(MainValue.value) * _multiplier); } // если ключ был записан с названием, то в дефолтном значении будет таким

@@ -150,13 +150,18 @@ public class PlayerTests : SceneTest
     }
 
     [Fact]
-    public void TheSwingsTriggerDamagesTheEnemyAheadOnceAndIsGone()
+    public void TheSwingsTriggerDamagesTheEnemyAheadOnceAndIsGoneEvenOnAMiss()
     {
         var move = Player();
         var enemy = Scene.Enemy(new Vector3(0f, 0f, 1.5f), 1, 30);
         move.gameObject.SendMessage("CreateDammageDetector", 0);
         Run(0.1f);
         Assert.Equal(20, enemy.Health);
+        Assert.Null(GameObject.Find("DetectionTrigger"));
+
+        enemy.transform.position = new Vector3(0f, 0f, 9f);
+        move.gameObject.SendMessage("CreateDammageDetector", 0);
+        Run(0.2f);
         Assert.Null(GameObject.Find("DetectionTrigger"));
     }
 

@@ -167,4 +167,6 @@ namespace UnityEngine
 
     public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     public class SpaceAttribute : Attribute { }
+    // Scripts with a lower order run first in each frame; the rest keep the order they were made in.
+    public class DefaultExecutionOrder : Attribute { public int order; public DefaultExecutionOrder(int order) { this.order = order; } }
 }

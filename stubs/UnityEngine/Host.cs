@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -53,7 +54,8 @@ namespace UnityEngine
                 if (Time.time >= d.at - 1e-4f) { doomed.Remove(d); Kill(d.obj); }
         }
 
-        static List<Component> Live() => components.FindAll(c => c.gameObject.activeSelf);
+        static List<Component> Live() => components.FindAll(c => c.gameObject.activeSelf)
+            .OrderBy(c => c.GetType().GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0).ToList();
         static bool Enabled(Component c) => !(c is Behaviour b) || b.enabled;
 
         // Finds Awake, Update, OnTriggerEnter and sent messages by name, private ones too.
