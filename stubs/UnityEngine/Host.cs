@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -54,8 +53,11 @@ namespace UnityEngine
                 if (Time.time >= d.at - 1e-4f) { doomed.Remove(d); Kill(d.obj); }
         }
 
-        static List<Component> Live() => components.FindAll(c => c.gameObject.activeSelf)
-            .OrderBy(c => c.GetType().GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0).ToList();
+        static List<Component> Live() => components.FindAll(c => c.gameObject.activeSelf);
+
+        // Components are kept in execution order, so the frame loop needs no sorting.
+        internal static void Register(Component c) => components.Insert(components.FindLastIndex(o => Order(o) <= Order(c)) + 1, c);
+        static int Order(Component c) => c.GetType().GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0;
         static bool Enabled(Component c) => !(c is Behaviour b) || b.enabled;
 
         // Finds Awake, Update, OnTriggerEnter and sent messages by name, private ones too.

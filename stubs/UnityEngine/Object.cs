@@ -54,7 +54,7 @@ namespace UnityEngine
                 transform = t;
             }
             components.Add(c);
-            Host.components.Add(c);
+            Host.Register(c);
             return c;
         }
 
