@@ -45,7 +45,7 @@ public class CheckInteractObject : MonoBehaviour
 
     void CheckObjects()
     {
-        GameObject[] a = GameObject.FindGameObjectsWithTag("UsebleObject");
+        GameObject[] usableObjects = GameObject.FindGameObjectsWithTag("UsebleObject");
 
         Transform Minimal = null;
 
@@ -54,7 +54,7 @@ public class CheckInteractObject : MonoBehaviour
         float minDistance = checkDistance;
         Vector3 currentPosition = transform.position;
 
-        foreach(GameObject go in a)
+        foreach(GameObject go in usableObjects)
         {
             float distance = Vector3.Distance(currentPosition, go.transform.position);
 
@@ -104,14 +104,14 @@ public class CheckInteractObject : MonoBehaviour
     void CheckEnemy()
     {
         // An enemy counts only when strictly closer than checkEnemyDistance, default 5.
-        GameObject[] a = GameObject.FindGameObjectsWithTag("Enemy");
+        GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
 
         Transform Minimal = null;
 
         float minDistance = checkEnemyDistance;
         Vector3 currentPosition = transform.position;
 
-        foreach (GameObject go in a)
+        foreach (GameObject go in enemies)
         {
             float distance = Vector3.Distance(currentPosition, go.transform.position);
 

@@ -203,12 +203,12 @@ public class Movement : MonoBehaviour
             MaxHitDistance = Mathf.Clamp(MaxHitDistance, MinDistance, MaxDistance);
         }
 
-        RaycastHit cam;
+        RaycastHit cameraHit;
         // The ray starts 1 unit above the holder and casts backwards; a hit pulls the camera 0.3
         // units in front of the obstacle so it does not clip through it.
-        if(Physics.Raycast(CameraHolder.position + Vector3.up * 1f, -CameraHolder.forward, out cam, MaxHitDistance, CameraHitLayers))
+        if(Physics.Raycast(CameraHolder.position + Vector3.up * 1f, -CameraHolder.forward, out cameraHit, MaxHitDistance, CameraHitLayers))
         {
-            _camera.transform.position = cam.point + CameraHolder.forward*0.3f;
+            _camera.transform.position = cameraHit.point + CameraHolder.forward*0.3f;
         }
         else
         {
@@ -422,22 +422,22 @@ public class Movement : MonoBehaviour
 
     public void CreateDammageDetector(int attackTupe)
     {
-        GameObject a = new GameObject("DetectionTrigger");
-        a.transform.position = transform.position + transform.forward * 1f;
+        GameObject detectionTrigger = new GameObject("DetectionTrigger");
+        detectionTrigger.transform.position = transform.position + transform.forward * 1f;
 
-        BoxCollider col = a.AddComponent<BoxCollider>();
+        BoxCollider col = detectionTrigger.AddComponent<BoxCollider>();
         col.isTrigger = true;
 
         // attackTupe indexes DammageTriggerSize, so the array needs an entry for every combo step,
         // 0 through 3.
         col.size = DammageTriggerSize[attackTupe];
 
-        a.AddComponent<AttackTriggerPlayer>();
-        a.GetComponent<AttackTriggerPlayer>().Dammage = swordController.Dammage;
-        a.GetComponent<AttackTriggerPlayer>().swordLevel = swordController.SwordLevel;
-        a.GetComponent<AttackTriggerPlayer>().Player = gameObject;
+        detectionTrigger.AddComponent<AttackTriggerPlayer>();
+        detectionTrigger.GetComponent<AttackTriggerPlayer>().Dammage = swordController.Dammage;
+        detectionTrigger.GetComponent<AttackTriggerPlayer>().swordLevel = swordController.SwordLevel;
+        detectionTrigger.GetComponent<AttackTriggerPlayer>().Player = gameObject;
 
         // A swing that touches nothing leaves no trigger behind.
-        Destroy(a, 0.1f);
+        Destroy(detectionTrigger, 0.1f);
     }
 }
